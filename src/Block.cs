@@ -28,6 +28,11 @@ public class Block : MonoBehaviour
             timer = 0;
         }
 
+        if (!isMovable)
+        {
+            return;
+        }
+
         if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
             Move(Vector3.left);
