@@ -93,7 +93,7 @@ public class Block : MonoBehaviour
 
     bool IsPositionValid(Transform brickTrsf)
     {
-        bool isExceedsFieldBoundaries = brickTrsf.position.y >= 0 && brickTrsf.position.x <= manager.width && brickTrsf.position.x >= 0;
+        bool isExceedsFieldBoundaries = brickTrsf.position.y >= 0 && brickTrsf.position.x < manager.width && brickTrsf.position.x >= 0;
 
         if (!isExceedsFieldBoundaries)
         {
