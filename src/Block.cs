@@ -80,9 +80,9 @@ public class Block : MonoBehaviour
 
     bool IsPositionValid()
     {
-        foreach (Transform brickTrsf in transform)
+        foreach (Transform brick in transform)
         {
-            if(!IsPositionValid(brickTrsf))
+            if(!IsPositionValid(brick))
             {
                 return false;
             }
@@ -91,19 +91,19 @@ public class Block : MonoBehaviour
         return true;
     }
 
-    bool IsPositionValid(Transform brickTrsf)
+    bool IsPositionValid(Transform brick)
     {
-        bool isExceedsFieldBoundaries = brickTrsf.position.y >= 0 && brickTrsf.position.x < manager.width && brickTrsf.position.x >= 0;
+        bool isWithinFieldBoundaries = brick.position.y >= 0 && brick.position.x < manager.width && brick.position.x >= 0;
 
-        if (!isExceedsFieldBoundaries)
+        if (!isWithinFieldBoundaries)
         {
             return false;
         }
 
-        bool isOverflowsStack = brickTrsf.position.y < manager.height;
-        bool isTouchesAnotherBrickInStack = isOverflowsStack && manager.IsBrickTouchingAnother(brickTrsf);
+        bool isBelowFieldTop = brick.position.y < manager.height;
+        bool isTouchingAnotherBrick = isBelowFieldTop && manager.IsBrickTouchingAnother(brick);
 
-        return !isOverflowsStack || !isTouchesAnotherBrickInStack;
+        return !isBelowFieldTop || !isTouchingAnotherBrick;
     }
 
     void FinalizeMovement()
