@@ -22,7 +22,7 @@ public class Block : MonoBehaviour
 
         timer += Time.deltaTime;
 
-        if (ToMoveDown())
+        if (ShouldMoveDown())
         {
             Move(Vector3.down);
             timer = 0;
@@ -48,7 +48,7 @@ public class Block : MonoBehaviour
         }
     }
 
-    bool ToMoveDown()
+    bool ShouldMoveDown()
     {
         return (Input.GetKey(KeyCode.DownArrow) && timer > manager.dropTimeFast) || timer > manager.dropTimeNormal;
     }
